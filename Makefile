@@ -5,7 +5,7 @@ all: BaltieProject.exe
 SGP.dll: stubs/SGP.cs
 	$(MCS) -t:library -out:$@ $<
 
-BaltieProject.exe: src/________.cs SGP.dll
+BaltieProject.exe: src/BaltieProjectForm.cs SGP.dll
 	$(MCS) -t:winexe -r:SGP.dll -out:$@ $<
 
 Tests.exe: tests/Tests.cs BaltieProject.exe
