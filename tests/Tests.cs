@@ -42,7 +42,7 @@ static class Tests
 
    static int Main()
    {
-      // Jobs 1-3: keys pressed all along; only one after the build ends it.
+      // Keys pressed all along; only one after the build ends it.
       BaltieForm f = Run(_ => Process.Start("xdotool", "search --name Baltie key --window %1 space").WaitForExit());
       var o = f.BaltieSpace.Objects;
       Check(f.Text == "3D sídliště - SGP Baltie 4 C#", "title");
@@ -52,7 +52,7 @@ static class Tests
       Check(cells.Count == 140 && cells.All(c => c.X > 0 && c.X < 27 && (c.X - 1) % 4 < 2
          && c.Y > 0 && c.Y < 3 && c.Z >= 0 && c.Z < 5), "140 cells of seven towers");
 
-      // Job 4: closing mid-build ends the animation with no dialog.
+      // Closing mid-build ends the animation with no dialog.
       bool closed = false;
       f = Run(g =>
       {
